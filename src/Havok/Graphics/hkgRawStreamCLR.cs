@@ -100,6 +100,32 @@ namespace Havok.Graphics
             return (m_pos);
         }
 
+        /// <summary>
+        /// Copies up to count bytes from the current position and advances past them. Returns 0
+        /// once the end of the block is reached.
+        /// </summary>
+        public override unsafe int Read(byte[] buffer, int offset, int count)
+        {
+            int n = Math.Min(count, m_len - m_pos);
+            if (n <= 0)
+                return 0;
+            Marshal.Copy((IntPtr)(m_data + m_pos), buffer, offset, n);
+            m_pos += n;
+            return n;
+        }
+
+        /// <summary>
+        /// Copies count bytes to the current position and advances past them. The block has a
+        /// fixed length, so a write past its end is refused before anything is copied.
+        /// </summary>
+        public override unsafe void Write(byte[] buffer, int offset, int count)
+        {
+            if (count > m_len - m_pos)
+                throw new NotSupportedException("write past the end of the raw stream");
+            Marshal.Copy(buffer, offset, (IntPtr)(m_data + m_pos), count);
+            m_pos += count;
+        }
+
         public override void SetLength(long value)
         {
         }
