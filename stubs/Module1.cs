@@ -406,7 +406,7 @@ internal static unsafe class Module1
 	{
 		hkgTexture* t = hkgTexture.create();
 		uint w = (uint)(f->m_charWidth * 16), h = (uint)(f->m_charHeight * 16);
-		Natives.hkgTexture_allocateSurface(t, w, h, true, false, 0);
+		Havok.Graphics.hkgTextureCLR.hkgTexture_allocateSurface(t, w, h, true, false, 0);
 		if (f->m_texture != null) NativeHeap.RemoveReference(f->m_texture);
 		f->m_texture = t;
 		f->m_thick = thick;

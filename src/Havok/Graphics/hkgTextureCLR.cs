@@ -131,7 +131,7 @@ namespace Havok.Graphics
 
 			if (m_texture != null)
 			{
-				str = new hkgRawStreamCLR(hkgTexture_allocateSurface(m_texture, width, height, alpha, false, 0), hkgTexture_getBPP(m_texture));
+				str = new hkgRawStreamCLR(hkgTexture_allocateSurface(m_texture, width, height, alpha, false, 0), hkgTexture_getDataSize(m_texture, 0));
 			}
 
 			return str;

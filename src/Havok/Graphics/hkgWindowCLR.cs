@@ -45,9 +45,24 @@ namespace Havok.Graphics
                 hkgWindow* ptr = other.m_window;
 
                 m_window = ptr;
-                Module1.hkgReferencedObject_addReference((hkgReferencedObject*)ptr);
+                Module1.hkReferencedObject_addReference((hkReferencedObject*)ptr);
             }
 
+            m_currentCtrl = null;
+            m_mouseButtonMask = hkgMouseCLR.Button.ANY;
+        }
+
+        /// <summary>
+        /// Wraps a native window handed in by the host, adding a reference when it isn't null.
+        /// </summary>
+        internal unsafe hkgWindowCLR(hkgWindow* toWrap)
+        {
+            hkgSystemCLR.addSystemReference(this);
+            m_window = toWrap;
+            if (toWrap != null)
+            {
+                Module1.hkReferencedObject_addReference((hkReferencedObject*)toWrap);
+            }
             m_currentCtrl = null;
             m_mouseButtonMask = hkgMouseCLR.Button.ANY;
         }
@@ -220,6 +235,18 @@ namespace Havok.Graphics
         }
 
         /// <summary>
+        /// Passes the hooked control's client size on to the native window.
+        /// </summary>
+        private unsafe void updateSize()
+        {
+            Control c = m_currentCtrl;
+            if (m_window != null && c != null)
+            {
+                Module1.hkgWindow_updateSize(m_window, (uint)c.ClientSize.Width, (uint)c.ClientSize.Height);
+            }
+        }
+
+        /// <summary>
         /// Unlike the event handlers, this and the following process methods don't check m_window
         /// for null and don't flip Y. So x and y must already be native coordinates, counted from
         /// the bottom.
@@ -365,7 +392,7 @@ namespace Havok.Graphics
         /// </summary>
         public unsafe hkgViewportCLR getCurrentViewport()
         {
-            hkgViewportCLR viewportCLR2 = new hkgViewportCLR(this);
+            hkgViewportCLR viewportCLR2 = new hkgViewportCLR((hkgViewport*)null);
             hkgViewport* viewport2 = Module1.hkgWindow_getCurrentViewport(m_window);
             unsafe
             {
@@ -444,7 +471,7 @@ namespace Havok.Graphics
         public unsafe hkgPadCLR getGamePad(int i)
         {
             hkgPadCLR hckgpadclr2 = new hkgPadCLR();
-            hkgPad* pad2 = Module1.hkgWindow_getGamePad(m_window, i);
+            Gamepad* pad2 = Module1.hkgWindow_getGamePad(m_window, i);
             unsafe
             {
                 hckgpadclr2.m_pad = pad2;
