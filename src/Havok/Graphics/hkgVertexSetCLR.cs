@@ -20,6 +20,16 @@ namespace Havok.Graphics
 		/// </summary>
 		unsafe internal hkgVertexSet* m_verts;
 
+		unsafe internal hkgVertexSetCLR(hkgVertexSet* toWrap)
+		{
+			hkgSystemCLR.addSystemReference(this);
+			m_verts = toWrap;
+			if (toWrap != null)
+			{
+				hkReferencedObject_addReferenceObject((hkReferencedObject*)toWrap);
+			}
+		}
+
 		unsafe private void _dispose()
 		{
 			// Releases one native reference on the set, then unregisters the wrapper.
