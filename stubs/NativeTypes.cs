@@ -202,6 +202,7 @@ internal unsafe struct hkgInstancedDisplayObject
 	{
 		hkgInstancedDisplayObject* d = NativeHeap.NewReferenced<hkgInstancedDisplayObject>();
 		d->m_numObjects = numObjects;
+		d->m_renderMode = 1;
 		List<IntPtr> data = NativeHeap.List(ref d->m_userData);
 		for (int i = 0; i < numObjects; i++) data.Add(IntPtr.Zero);
 		return d;
