@@ -16,6 +16,13 @@ internal static unsafe class NativeMethods
 	public static void DeallocateFaceSetPickData(void* p, ulong size) { Marshal.FreeHGlobal((IntPtr)p); }
 	public static void DeleteGeometryPickData(hkgGeometryPickData* p, uint flags) { Marshal.FreeHGlobal((IntPtr)p); }
 	public static void DeleteDisplayObjectPickData(hkgDisplayObjectPickData* p, uint flags) { Marshal.FreeHGlobal((IntPtr)p); }
+	public static hkgViewportPickData* CreateViewportPickData()
+	{
+		hkgViewportPickData* p = NativeHeap.New<hkgViewportPickData>();
+		p->m_closestObject = p->m_closestGeometry = -1;
+		return p;
+	}
+
 	public static void DeleteViewportPickData(hkgViewportPickData* p, uint flags) { Marshal.FreeHGlobal((IntPtr)p); }
 
 	// ---- geometry ----

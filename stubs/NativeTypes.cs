@@ -232,7 +232,7 @@ internal unsafe struct hkgDisplayWorld
 	public hkReferencedObject m_base;
 	public IntPtr m_objects;
 	public hkgLightManager* m_lightManager;
-	public int m_frameId, m_lockCount, m_mutablePerFrame;
+	public int m_frameId, m_lockCount, m_mutablePerFrame, m_renderedObjects;
 	public uint m_optimizationFlags;
 	public bool m_sorted, m_keepSorted, m_hardwareSkinning;
 	public hkgAabb m_bounds;

@@ -1317,6 +1317,12 @@ namespace Havok
 
 			internal unsafe hkgViewportPickData* m_data;
 
+			public unsafe hkgViewportPickDataCLR()
+			{
+				hkgSystemCLR.addSystemReference(this);
+				m_data = NativeMethods.CreateViewportPickData();
+			}
+
 			private unsafe void ReleaseNative()
 			{
 				hkgViewportPickData* data = m_data;
