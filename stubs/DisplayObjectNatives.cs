@@ -164,9 +164,7 @@ namespace Havok.Graphics
 
 		internal static unsafe void hkgParticleDisplayObject_setMaterialNative(hkgParticleDisplayObject* p, hkgMaterial* m)
 		{
-			if (m != null) NativeHeap.AddReference(m);
-			if (p->m_material != null) NativeHeap.RemoveReference(p->m_material);
-			p->m_material = m;
+			NativeHeap.Assign(ref p->m_material, m);
 		}
 
 		internal static unsafe hkgMaterial* hkgParticleDisplayObject_getMaterialNative(hkgParticleDisplayObject* p) { return p->m_material; }

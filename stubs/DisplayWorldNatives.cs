@@ -148,9 +148,7 @@ namespace Havok.Graphics
 
 		internal static unsafe void hkgDisplayWorld_setLightManager(hkgDisplayWorld* w, hkgLightManager* m)
 		{
-			if (m != null) NativeHeap.AddReference(m);
-			if (w->m_lightManager != null) NativeHeap.RemoveReference(w->m_lightManager);
-			w->m_lightManager = m;
+			NativeHeap.Assign(ref w->m_lightManager, m);
 		}
 
 		/// <summary>Groups objects that share the material of their first geometry, keeping first-seen order.</summary>
@@ -158,10 +156,17 @@ namespace Havok.Graphics
 		{
 			List<IntPtr> l = Objects(w);
 			List<IntPtr> materials = new List<IntPtr>();
+			List<int> group = new List<int>();
 			foreach (IntPtr o in l)
-				if (!materials.Contains((IntPtr)Natives.FirstMaterial((hkgDisplayObject*)o))) materials.Add((IntPtr)Natives.FirstMaterial((hkgDisplayObject*)o));
+			{
+				IntPtr m = (IntPtr)Natives.FirstMaterial((hkgDisplayObject*)o);
+				if (!materials.Contains(m)) materials.Add(m);
+				group.Add(materials.IndexOf(m));
+			}
 			List<IntPtr> sorted = new List<IntPtr>();
-			foreach (IntPtr m in materials) sorted.AddRange(l.FindAll(o => (IntPtr)Natives.FirstMaterial((hkgDisplayObject*)o) == m));
+			for (int g = 0; g < materials.Count; g++)
+				for (int i = 0; i < l.Count; i++)
+					if (group[i] == g) sorted.Add(l[i]);
 			l.Clear();
 			l.AddRange(sorted);
 			w->m_sorted = true;

@@ -230,18 +230,14 @@ internal static unsafe class Module1
 
 	public static void aph(hkgViewport* v, hkgCamera* c)
 	{
-		if (c != null) NativeHeap.AddReference(c);
-		if (v->m_camera != null) NativeHeap.RemoveReference(v->m_camera);
-		v->m_camera = c;
+		NativeHeap.Assign(ref v->m_camera, c);
 	}
 
 	public static hkgCamera* anp(hkgViewport* v) { return v->m_camera; }
 
 	public static void apg(hkgViewport* v, hkgSkyBox* s)
 	{
-		if (s != null) NativeHeap.AddReference(s);
-		if (v->m_skyBox != null) NativeHeap.RemoveReference(v->m_skyBox);
-		v->m_skyBox = s;
+		NativeHeap.Assign(ref v->m_skyBox, s);
 	}
 
 	public static hkgSkyBox* anq(hkgViewport* v) { return v->m_skyBox; }

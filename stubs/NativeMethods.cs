@@ -224,9 +224,7 @@ internal static unsafe class NativeMethods
 
 	public static void MaterialSetShaderCollection(hkgMaterial* m, hkgShaderEffectCollection* s)
 	{
-		if (s != null) NativeHeap.AddReference(s);
-		if (m->m_shaderCollection != null) NativeHeap.RemoveReference(m->m_shaderCollection);
-		m->m_shaderCollection = s;
+		NativeHeap.Assign(ref m->m_shaderCollection, s);
 	}
 
 	public static hkgShaderEffectCollection* MaterialGetShaderCollection(hkgMaterial* m) { return m->m_shaderCollection; }
@@ -278,9 +276,7 @@ internal static unsafe class NativeMethods
 
 	public static void MaterialFaceSetSetMaterial(hkgMaterialFaceSet* m, hkgMaterial* mat)
 	{
-		if (mat != null) NativeHeap.AddReference(mat);
-		if (m->m_material != null) NativeHeap.RemoveReference(m->m_material);
-		m->m_material = mat;
+		NativeHeap.Assign(ref m->m_material, mat);
 	}
 
 	/// <summary>Drops face sets that hold no primitive.</summary>
@@ -313,9 +309,7 @@ internal static unsafe class NativeMethods
 
 	public static void FaceSetSetVertexSet(hkgFaceSet* f, hkgVertexSet* v)
 	{
-		if (v != null) NativeHeap.AddReference(v);
-		if (f->m_vertexSet != null) NativeHeap.RemoveReference(f->m_vertexSet);
-		f->m_vertexSet = v;
+		NativeHeap.Assign(ref f->m_vertexSet, v);
 	}
 
 	public static void FaceSetAddPrimitive(hkgFaceSet* f, hkgFaceSetPrimitive* p) { Primitives(f).Add((IntPtr)p); }

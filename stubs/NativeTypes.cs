@@ -62,6 +62,14 @@ internal static unsafe class NativeHeap
 	{
 		((hkReferencedObject*)o)->m_referenceCount--;
 	}
+
+	/// <summary>Stores value in a reference-holding field: the new object gains a reference, the old one loses one.</summary>
+	public static void Assign<T>(ref T* field, T* value) where T : unmanaged
+	{
+		if (value != null) AddReference(value);
+		if (field != null) RemoveReference(field);
+		field = value;
+	}
 }
 
 internal struct hkReferencedObject

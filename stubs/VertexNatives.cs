@@ -116,9 +116,7 @@ namespace Havok.Graphics
 
 		internal static unsafe void hkgFaceSetPrimitive_setBlendMatrices(hkgFaceSetPrimitive* p, hkgBlendMatrixSet* b)
 		{
-			if (b != null) NativeHeap.AddReference(b);
-			if (p->m_blendMatrices != null) NativeHeap.RemoveReference(p->m_blendMatrices);
-			p->m_blendMatrices = b;
+			NativeHeap.Assign(ref p->m_blendMatrices, b);
 		}
 	}
 }
