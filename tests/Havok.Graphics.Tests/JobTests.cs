@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using Havok.Graphics;
 using Xunit;
 
@@ -173,6 +174,11 @@ public unsafe class JobTests
 			byte[] read = new byte[10];
 			Assert.Equal(7, s.Read(read, 0, 10));
 			Assert.Equal(2, read[0]);
+			Assert.Equal(6, s.Seek(-2, SeekOrigin.End));
+			Assert.Equal(8, s.Seek(0, SeekOrigin.End));
+			s.Position = 8;
+			Assert.Equal(8, s.Position);
+			Assert.Equal(0, new hkgRawStreamCLR(b, 0).Seek(0, SeekOrigin.Begin));
 		}
 	}
 }

@@ -1,7 +1,7 @@
 /*
  * Presents a caller-supplied block of native memory as a seekable Stream without copying it. The
  * stream keeps a pointer, a length and a current position. Seek and the Position setter both clamp
- * the position into 0 to m_len-1. Dispose frees nothing, so keeping the memory alive and releasing
+ * the position into 0 to m_len. Dispose frees nothing, so keeping the memory alive and releasing
  * it stays with the caller.
  */
 using System;
@@ -78,9 +78,9 @@ namespace Havok.Graphics
                     }
                 case SeekOrigin.End:
                     {
-                        // End counts back from the last byte rather than from the length. With
-                        // m_len 10, offset 0 gives 9 and offset 2 gives 7.
-                        m_pos = m_len - (int)offset - 1;
+                        // End adds the offset to the length. With m_len 10, offset 0 gives 10
+                        // and offset -2 gives 8.
+                        m_pos = m_len + (int)offset;
                         break;
                     }
                 default:
@@ -89,13 +89,13 @@ namespace Havok.Graphics
                     }
             }
 
-            // With m_len 10, Begin with offset 12 clamps to 9, and Current from 3 with offset -5
-            // clamps to 0. An empty stream (m_len 0) passes both checks and ends at -1.
+            // With m_len 10, Begin with offset 12 clamps to 10, and Current from 3 with offset -5
+            // clamps to 0.
             if (m_pos < 0)
                 m_pos = 0;
 
-            if (m_pos >= m_len)
-                m_pos = m_len - 1; //sizeof(hkUChar);
+            if (m_pos > m_len)
+                m_pos = m_len;
 
             return (m_pos);
         }
@@ -184,15 +184,14 @@ namespace Havok.Graphics
             }
             set
             {
-                // Negative values clamp to 0 and values at or past m_len clamp to m_len-1. With
-                // m_len 0, a negative value gives 0 but zero or more gives -1.
+                // Negative values clamp to 0 and values past m_len clamp to m_len.
                 int value_int = (int)value;
                 m_pos = value_int;
 
                 if (value_int < 0)
                     m_pos = 0;
-                else if (value_int >= m_len)
-                    m_pos = m_len - 1;// sizeof(hkUChar);
+                else if (value_int > m_len)
+                    m_pos = m_len;
             }
         }
 
