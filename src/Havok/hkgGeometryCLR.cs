@@ -25,8 +25,8 @@ namespace Havok
 		{
 
 			/// <summary>
-			/// Set only by the constructor. ReleaseNative drops the reference but leaves the
-			/// pointer in place, so the wrapper must not be used after Dispose.
+			/// Set by the constructor and cleared by ReleaseNative, so after Dispose every method
+			/// returns its neutral value.
 			/// </summary>
 			internal unsafe hkgGeometry* m_geometry;
 
@@ -47,8 +47,8 @@ namespace Havok
 
 			/// <summary>
 			/// Reverses the constructor: one RemoveReference for the one AddReference (skipped for
-			/// a null pointer), then unregistration. Dispose must run once only, since each call
-			/// removes one reference.
+			/// a null pointer), then unregistration. The pointer is cleared, so a second Dispose
+			/// removes no further reference.
 			/// </summary>
 			private unsafe void ReleaseNative()
 			{
@@ -57,6 +57,7 @@ namespace Havok
 				{
 					NativeMethods.RemoveReference((hkReferencedObject*)geometry);
 				}
+				m_geometry = null;
 				hkgSystemCLR.removeSystemReference(this);
 			}
 
@@ -442,6 +443,7 @@ namespace Havok
 				{
 					NativeMethods.RemoveReference((hkReferencedObject*)context);
 				}
+				m_context = null;
 				hkgSystemCLR.removeSystemReference(this);
 			}
 
@@ -733,6 +735,7 @@ namespace Havok
 				{
 					NativeMethods.RemoveReference((hkReferencedObject*)material);
 				}
+				m_material = null;
 				hkgSystemCLR.removeSystemReference(this);
 			}
 
@@ -972,6 +975,7 @@ namespace Havok
 				{
 					NativeMethods.RemoveReference((hkReferencedObject*)matFaceSet);
 				}
+				m_matFaceSet = null;
 				hkgSystemCLR.removeSystemReference(this);
 			}
 
@@ -1101,12 +1105,12 @@ namespace Havok
 			internal unsafe global::Ray* NativeRay;
 
 			/// <summary>
-			/// Hands NativeRay to DeallocateRay with a fixed size, then unregisters. The ray must
-			/// not be used after Dispose.
+			/// Hands NativeRay to DeallocateRay with a fixed size, clears it, then unregisters.
 			/// </summary>
 			private unsafe void ReleaseNative()
 			{
 				NativeMethods.DeallocateRay((void*)NativeRay, 24ul);
+				NativeRay = null;
 				hkgSystemCLR.removeSystemReference(this);
 			}
 
@@ -1152,6 +1156,7 @@ namespace Havok
 				if (m_ownData)
 				{
 					NativeMethods.DeallocateFaceSetPickData((void*)m_data, 44ul);
+					m_ownData = false;
 				}
 				hkgSystemCLR.removeSystemReference(this);
 			}
@@ -1210,6 +1215,7 @@ namespace Havok
 						// non-null. Non-owning wrappers just unregister.
 						NativeMethods.DeleteGeometryPickData(data, 1u);
 					}
+					m_data = null;
 				}
 				hkgSystemCLR.removeSystemReference(this);
 			}
@@ -1274,6 +1280,7 @@ namespace Havok
 					{
 						NativeMethods.DeleteDisplayObjectPickData(data, 1u);
 					}
+					m_data = null;
 				}
 				hkgSystemCLR.removeSystemReference(this);
 			}
@@ -1330,6 +1337,7 @@ namespace Havok
 				{
 					NativeMethods.DeleteViewportPickData(data, 1u);
 				}
+				m_data = null;
 				hkgSystemCLR.removeSystemReference(this);
 			}
 
@@ -1408,6 +1416,7 @@ namespace Havok
 				{
 					NativeMethods.RemoveReference((hkReferencedObject*)faceSet);
 				}
+				m_faceSet = null;
 				hkgSystemCLR.removeSystemReference(this);
 			}
 

@@ -19,6 +19,11 @@ public unsafe class JobTests
 		cam.computePerspective(1.0f, 2.0f, 0.5f, 100.0f);
 		Assert.Equal(1.0f, cam.getFOV());
 		Assert.Equal(2.0f, cam.getAspect());
+		hkgCamera* c = cam.m_camera;
+		int cameraRefs = c->m_base.m_referenceCount;
+		cam.Dispose();
+		cam.Dispose();
+		Assert.Equal(cameraRefs - 1, c->m_base.m_referenceCount);
 	}
 
 	[Fact]
@@ -50,6 +55,13 @@ public unsafe class JobTests
 		Assert.Equal(hkgMouseCLR.Button.NONE, window.getMouse().getButtonState());
 		window.eventMouseDown(null, new System.Windows.Forms.MouseEventArgs(System.Windows.Forms.MouseButtons.Left, 1, 5, 5, 0));
 		Assert.Equal(hkgMouseCLR.Button.LEFT, window.getMouse().getButtonState());
+		hkgWindow* w = window.m_window;
+		int windowRefs = w->m_base.m_referenceCount;
+		window.Dispose();
+		window.Dispose();
+		Assert.Equal(windowRefs - 1, w->m_base.m_referenceCount);
+		window.eventMouseMove(null, new System.Windows.Forms.MouseEventArgs(System.Windows.Forms.MouseButtons.None, 0, 30, 30, 0));
+		Assert.Equal(5, w->m_mouse->m_x);
 	}
 
 	[Fact]
@@ -131,6 +143,7 @@ public unsafe class JobTests
 	public void ShadersAndSkyBox()
 	{
 		hkgShaderCLR v = new hkgShaderCLR(hkgShader.create(0x12, false)), p = new hkgShaderCLR(hkgShader.create(0x12, true));
+		new hkgShaderEffectCLR(null).Dispose();
 		hkgShaderEffectCollectionCLR effects = new hkgShaderEffectCollectionCLR(hkgShaderEffectCollection.create());
 		effects.addShaderEffect(v, p);
 		Assert.Equal(1, effects.getNumShaderEffects());

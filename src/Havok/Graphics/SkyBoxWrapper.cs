@@ -34,6 +34,7 @@ namespace Havok.Graphics
 			{
 				hkReferencedObject_removeReferenceObject((hkReferencedObject*)m_skybox);
 			}
+			m_skybox = null;
 			hkgSystemCLR.removeSystemReference(this);
 		}
 

@@ -29,6 +29,7 @@ namespace Havok.Graphics
             {
                 Module1.hkReferencedObject_removeReference((hkReferencedObject*)m_blendSet);
             }
+            m_blendSet = null;
             hkgSystemCLR.removeSystemReference(this);
         }
 

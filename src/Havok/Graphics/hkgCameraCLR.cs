@@ -82,6 +82,7 @@ namespace Havok.Graphics
 					hkgCamera_removeReference(ptrLocal);
 				}
 			}
+			m_camera = null;
 			// Unregistering runs even when the camera pointer is null, which mirrors the
 			// constructor's unconditional registration.
 			hkgSystemCLR.removeSystemReference(this);

@@ -72,6 +72,7 @@ namespace Havok.Graphics
         {
 			if (m_displayObject != null)
 				WrapperSupport_removeReferenceObject((hkReferencedObject*)m_displayObject);
+			m_displayObject = null;
             // Runs whether or not a native object was held, matching the unconditional
             // registration in both constructors.
             hkgSystemCLR.removeSystemReference(this);

@@ -43,6 +43,7 @@ namespace Havok.Graphics
 					hkgFaceSetPrimitive_destroy(m_prim, 1);
 				}
 			}
+			m_prim = null;
 			// Unregistration runs whether or not the primitive was destroyed above.
 			hkgSystemCLR.removeSystemReference(this);
 		}

@@ -29,6 +29,7 @@ namespace Havok.Graphics
             {
                 Module1.hkReferencedObject_removeReference((hkReferencedObject*)m_font);
             }
+            m_font = null;
             hkgSystemCLR.removeSystemReference(this);
         }
 

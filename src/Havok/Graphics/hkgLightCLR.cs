@@ -61,6 +61,7 @@ namespace Havok.Graphics
                     hkgLight_removeReference(ptrLocal);
                 }
             }
+            m_light = null;
             hkgSystemCLR.removeSystemReference(this);
         }
 

@@ -47,6 +47,7 @@ namespace Havok.Graphics
                     hkgLightManager_removeReference(ptrLocal);
                 }
             }
+            m_lightManager = null;
             hkgSystemCLR.removeSystemReference(this);
         }
 

@@ -42,6 +42,7 @@ namespace Havok.Graphics
 					hkgPostEffect_removeReference(ptrLocal);
 				}
 			}
+			m_effect = null;
 			hkgSystemCLR.removeSystemReference(this);
       }
 		

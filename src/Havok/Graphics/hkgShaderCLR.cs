@@ -39,6 +39,7 @@ namespace Havok.Graphics
 			{
 				hkReferencedObject_removeReferenceObject((hkReferencedObject*)m_shader);
 			}
+			m_shader = null;
 			hkgSystemCLR.removeSystemReference(this);
 		}
 

@@ -33,6 +33,7 @@ namespace Havok.Graphics
             {
                 unsafe {
                     hkgShaderCollection* temp1 = m_collection; if (temp1 != null) hkgNative.hkReferencedObject_removeReference((hkReferencedObject*)temp1);
+                    m_collection = null;
                 }
                 hkgSystemCLR.removeSystemReference(this);
             }

@@ -44,7 +44,7 @@ namespace Havok.Graphics
 			// A count of 1 means this wrapper holds the last reference, so the entry is removed
 			// just before that reference is released; while other references remain, the entry
 			// stays.
-			if (hkReferencedObject_getReferenceCount((hkReferencedObject*)m_shaderEffect) == 1)
+			if (m_shaderEffect != null && hkReferencedObject_getReferenceCount((hkReferencedObject*)m_shaderEffect) == 1)
 			{
 				if (managedShaderMapping.ContainsKey((System.IntPtr)m_shaderEffect))
 				{
@@ -56,6 +56,7 @@ namespace Havok.Graphics
 			{
 				hkReferencedObject_removeReferenceObject((hkReferencedObject*)m_shaderEffect);
 			}
+			m_shaderEffect = null;
 			hkgSystemCLR.removeSystemReference(this);
 		}
 

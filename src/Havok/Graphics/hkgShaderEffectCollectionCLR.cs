@@ -31,6 +31,7 @@ namespace Havok.Graphics
 			{
 				hkReferencedObject_removeReferenceObject((hkReferencedObject*)m_collection);
 			}
+			m_collection = null;
 			hkgSystemCLR.removeSystemReference(this);
 		}
 

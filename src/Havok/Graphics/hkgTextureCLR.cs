@@ -40,6 +40,7 @@ namespace Havok.Graphics
 				// Releases the single reference the constructor took for a non-null texture.
 				hkReferencedObject_removeReferenceObject((hkReferencedObject*)m_texture);
 			}
+			m_texture = null;
 			hkgSystemCLR.removeSystemReference(this);
 		}
 

@@ -32,8 +32,11 @@ namespace Havok.Graphics
 
 		unsafe private void _dispose()
 		{
-			// Releases one native reference on the set, then unregisters the wrapper.
-			hkReferencedObject_removeReferenceObject((hkReferencedObject*)m_verts);
+			// Releases the one native reference the constructor took on a non-null set, then
+			// unregisters the wrapper.
+			if (m_verts != null)
+				hkReferencedObject_removeReferenceObject((hkReferencedObject*)m_verts);
+			m_verts = null;
 			hkgSystemCLR.removeSystemReference(this);
 		}
 

@@ -42,6 +42,7 @@ namespace Havok.Graphics {
 			{
 				Module1.sh((hkReferencedObject*)(viewport));
 			}
+			m_viewport = null;
 			hkgSystemCLR.removeSystemReference(this);
 		}
 

@@ -68,12 +68,17 @@ namespace Havok.Graphics
         }
 
         /// <summary>
-        /// Gives back the one reference this wrapper took on the native window and drops its
-        /// hkgSystemCLR registration; only Dispose(true) calls it.
+        /// Detaches any hooked control, gives back the one reference this wrapper took on the
+        /// native window and drops its hkgSystemCLR registration; only Dispose(true) calls it.
         /// </summary>
         private unsafe void CloseWindow()
         {
-            Module1.hkReferencedObject_removeReference((hkReferencedObject*)m_window);
+            removeEvents();
+            if (m_window != null)
+            {
+                Module1.hkReferencedObject_removeReference((hkReferencedObject*)m_window);
+            }
+            m_window = null;
             hkgSystemCLR.removeSystemReference(this);
         }
 
