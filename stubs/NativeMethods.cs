@@ -426,12 +426,12 @@ internal static unsafe class NativeMethods
 
 	// ---- pick data ----
 
-	public static int GetNumObjectPickDatas(NativeBlock09* b) { return NativeHeap.List(ref b->m_items).Count; }
-	public static hkgDisplayObjectPickData* GetObjectPickData(NativeBlock09* b, int i) { return (hkgDisplayObjectPickData*)NativeHeap.At(ref b->m_items, i); }
-	public static int GetNumFacePickDatas(NativeBlock10* b) { return NativeHeap.List(ref b->m_items).Count; }
-	public static hkgFaceSetPickData* GetFacePickData(NativeBlock10* b, int i) { return (hkgFaceSetPickData*)NativeHeap.At(ref b->m_items, i); }
-	public static int GetNumGeomPickDatas(NativeBlock11* b) { return NativeHeap.List(ref b->m_items).Count; }
-	public static hkgGeometryPickData* GetGeomPickData(NativeBlock11* b, int i) { return (hkgGeometryPickData*)NativeHeap.At(ref b->m_items, i); }
+	public static int GetNumObjectPickDatas(ObjectPickDataList* b) { return NativeHeap.List(ref b->m_items).Count; }
+	public static hkgDisplayObjectPickData* GetObjectPickData(ObjectPickDataList* b, int i) { return (hkgDisplayObjectPickData*)NativeHeap.At(ref b->m_items, i); }
+	public static int GetNumFacePickDatas(FacePickDataList* b) { return NativeHeap.List(ref b->m_items).Count; }
+	public static hkgFaceSetPickData* GetFacePickData(FacePickDataList* b, int i) { return (hkgFaceSetPickData*)NativeHeap.At(ref b->m_items, i); }
+	public static int GetNumGeomPickDatas(GeomPickDataList* b) { return NativeHeap.List(ref b->m_items).Count; }
+	public static hkgGeometryPickData* GetGeomPickData(GeomPickDataList* b, int i) { return (hkgGeometryPickData*)NativeHeap.At(ref b->m_items, i); }
 	public static float ViewportPickDataGetClosestDistance(hkgViewportPickData* d) { return d->m_closestDistance; }
 	public static int ViewportPickDataGetClosestObjectIndex(hkgViewportPickData* d) { return d->m_closestObject; }
 	public static int ViewportPickDataGetClosestGeometryIndex(hkgViewportPickData* d) { return d->m_closestGeometry; }

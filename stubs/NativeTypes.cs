@@ -631,36 +631,36 @@ internal unsafe struct hkgFaceSetPickData
 }
 
 /// <summary>The list header that opens each pick record with hits inside it.</summary>
-internal unsafe struct NativeBlock09
+internal unsafe struct ObjectPickDataList
 {
 	public IntPtr m_items;
 }
 
-internal struct NativeBlock10
+internal struct FacePickDataList
 {
 	public IntPtr m_items;
 }
 
-internal struct NativeBlock11
+internal struct GeomPickDataList
 {
 	public IntPtr m_items;
 }
 
 internal unsafe struct hkgGeometryPickData
 {
-	public NativeBlock10 m_facePickDatas;
+	public FacePickDataList m_facePickDatas;
 	public int m_geometryIndex;
 }
 
 internal unsafe struct hkgDisplayObjectPickData
 {
-	public NativeBlock11 m_geomPickDatas;
+	public GeomPickDataList m_geomPickDatas;
 	public hkgDisplayObject* m_object;
 }
 
 internal unsafe struct hkgViewportPickData
 {
-	public NativeBlock09 m_objectPickDatas;
+	public ObjectPickDataList m_objectPickDatas;
 	public float m_closestDistance;
 	public int m_closestObject, m_closestGeometry;
 }

@@ -1221,12 +1221,12 @@ namespace Havok
 			}
 
 			/// <summary>
-			/// Reinterprets the pick data as NativeBlock10 for the count and element helpers, so
+			/// Reinterprets the pick data as FacePickDataList for the count and element helpers, so
 			/// m_data must be non-null.
 			/// </summary>
 			public unsafe int getNumFacePickDatas()
 			{
-				return NativeMethods.GetNumFacePickDatas((NativeBlock10*)m_data);
+				return NativeMethods.GetNumFacePickDatas((FacePickDataList*)m_data);
 			}
 
 			/// <summary>
@@ -1235,7 +1235,7 @@ namespace Havok
 			/// </summary>
 			public unsafe hkgFaceSetPickDataCLR getFacePickData(int idx)
 			{
-				return new hkgFaceSetPickDataCLR(NativeMethods.GetFacePickData((NativeBlock10*)m_data, idx));
+				return new hkgFaceSetPickDataCLR(NativeMethods.GetFacePickData((FacePickDataList*)m_data, idx));
 			}
 
 			protected virtual void Dispose(bool disposing)
@@ -1287,7 +1287,7 @@ namespace Havok
 
 			public unsafe int getNumGeomPickDatas()
 			{
-				return NativeMethods.GetNumGeomPickDatas((NativeBlock11*)m_data);
+				return NativeMethods.GetNumGeomPickDatas((GeomPickDataList*)m_data);
 			}
 
 			/// <summary>
@@ -1296,7 +1296,7 @@ namespace Havok
 			/// </summary>
 			public unsafe hkgGeometryPickDataCLR getGeomPickData(int idx)
 			{
-				return new hkgGeometryPickDataCLR(NativeMethods.GetGeomPickData((NativeBlock11*)m_data, idx));
+				return new hkgGeometryPickDataCLR(NativeMethods.GetGeomPickData((GeomPickDataList*)m_data, idx));
 			}
 
 			protected virtual void Dispose(bool disposing)
@@ -1343,7 +1343,7 @@ namespace Havok
 
 			public unsafe int getNumObjectPickDatas()
 			{
-				return NativeMethods.GetNumObjectPickDatas((NativeBlock09*)m_data);
+				return NativeMethods.GetNumObjectPickDatas((ObjectPickDataList*)m_data);
 			}
 
 			/// <summary>
@@ -1352,7 +1352,7 @@ namespace Havok
 			/// </summary>
 			public unsafe hkgDisplayObjectPickDataCLR getObjectPickData(int idx)
 			{
-				return new hkgDisplayObjectPickDataCLR(NativeMethods.GetObjectPickData((NativeBlock09*)m_data, idx));
+				return new hkgDisplayObjectPickDataCLR(NativeMethods.GetObjectPickData((ObjectPickDataList*)m_data, idx));
 			}
 
 			/// <summary>
