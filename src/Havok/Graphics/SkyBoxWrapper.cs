@@ -65,15 +65,15 @@ namespace Havok.Graphics
 		}
 		unsafe public hkgTextureCLR getTexture(Face f)
 		{
-			hkgTextureCLR textureAddress = null;
+			hkgTextureCLR texture = null;
 			if (m_skybox != null)
 			{
 				// Each call builds a new wrapper that takes its own native reference, so each
 				// returned texture needs its own Dispose; a null native texture still yields a
 				// wrapper holding null.
-				textureAddress = new hkgTextureCLR(hkgSkyBox_getTexture(m_skybox, (uint)f));
+				texture = new hkgTextureCLR(hkgSkyBox_getTexture(m_skybox, (uint)f));
 			}
-			return textureAddress;
+			return texture;
 		}
 
 		unsafe public void render(hkgDisplayContextCLR context, hkgCameraCLR camera)

@@ -367,23 +367,23 @@ namespace Havok.Graphics
         /// change them at run time. The near value 0.01 against the far value 10000 gives a
         /// far-to-near ratio of 1,000,000.
         /// </summary>
-        public static float DEFAULT_NEAR_PLANE = ((float)0.010000000f);
+        public static float DEFAULT_NEAR_PLANE = 0.010000000f;
 		
-        public static float DEFAULT_FAR_PLANE = ((float)10000.0); 
+        public static float DEFAULT_FAR_PLANE = 10000.0f; 
 		
         /// <summary>
         /// 1.3333334 is the float nearest 4/3 and 1.7777778 the float nearest 16/9, both as width
         /// over height. For example, 1920 / 1080 = 1.7777…
         /// </summary>
-        public static float STANDARD_ASPECT = ((float)1.3333334f);
+        public static float STANDARD_ASPECT = 1.3333334f;
 
-        public static float WIDESCREEN_ASPECT = ((float)1.7777778f);
+        public static float WIDESCREEN_ASPECT = 1.7777778f;
 
         /// <summary>
         /// This starts equal to STANDARD_ASPECT but is a separate field, so changing one leaves the
         /// other as it was.
         /// </summary>
-        public static float DEFAULT_ASPECT = ((float)1.3333334f);
+        public static float DEFAULT_ASPECT = 1.3333334f;
 
 		/*
 		 *  Get the near plane for this camera.
@@ -809,13 +809,13 @@ namespace Havok.Graphics
         public static unsafe hkgCameraCLR createFixedShadowFrustumCamera(hkgLightCLR light, hkgAabbCLR areaOfInterest, [MarshalAs(UnmanagedType.I1)] bool tightProjection, float extraNear, float extraFar)
         {
 			// The last native argument is fixed at -1 and is not exposed to callers.
-			hkgCamera* p1 = hkgCamera_createFixedShadowFrustumCamera(light.m_light, areaOfInterest.m_aabb, tightProjection, extraNear, extraFar, ((int)(-1)));
-			hkgCameraCLR cret = new hkgCameraCLR(p1);
+			hkgCamera* created = hkgCamera_createFixedShadowFrustumCamera(light.m_light, areaOfInterest.m_aabb, tightProjection, extraNear, extraFar, -1);
+			hkgCameraCLR camera = new hkgCameraCLR(created);
 			// The constructor has just added its own reference and this call drops one. The
 			// camera's count therefore ends where the creation call left it, and that reference is
 			// what the returned wrapper releases on Dispose.
-			hkgCamera_removeReference(p1);
-			return (cret);
+			hkgCamera_removeReference(created);
+			return (camera);
 		}
 
 		/// <summary>

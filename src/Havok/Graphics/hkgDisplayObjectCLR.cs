@@ -467,8 +467,7 @@ namespace Havok.Graphics
             System.IntPtr ret = new System.IntPtr(0);
             if (m_displayObject != null)
             {
-                System.IntPtr mywrap = new System.IntPtr(hkgDisplayObject_getUserPointerNative(m_displayObject));
-                ret = mywrap;
+                ret = new System.IntPtr(hkgDisplayObject_getUserPointerNative(m_displayObject));
             }
             return ret;
         }
@@ -484,8 +483,7 @@ namespace Havok.Graphics
             // No null check and no reference are taken here. The result is IntPtr.Zero for an
             // unwrapped object, and otherwise it is the same pointer this wrapper holds its
             // reference on.
-            System.IntPtr ret = new System.IntPtr(m_displayObject);
-            return ret;
+            return new System.IntPtr(m_displayObject);
         }
 
         /// <summary>
@@ -502,9 +500,9 @@ namespace Havok.Graphics
         {
             // The context's raw pointer is read through getInternalPtr. The three flags go first,
             // then the context, then this object, in that argument order for the native function.
-            hkgDisplayContext* details = (hkgDisplayContext*)context.getInternalPtr().ToPointer();
+            hkgDisplayContext* nativeContext = (hkgDisplayContext*)context.getInternalPtr().ToPointer();
             hkgDisplayObject_drawTangentSpaceNative(normals, tangents, biTangents, 
-													details, m_displayObject);
+													nativeContext, m_displayObject);
         }
 
         /// <summary>

@@ -62,8 +62,7 @@ namespace Havok.Graphics
             // window's internal IntPtr is converted to a raw hkgWindow pointer.
             if (mainWindow != null)
             {
-                IntPtr ptr = mainWindow.getInternalPtr();
-                win_ptr = (hkgWindow*) ptr.ToPointer();
+                win_ptr = (hkgWindow*) mainWindow.getInternalPtr().ToPointer();
             }
             else
             {
@@ -240,8 +239,7 @@ namespace Havok.Graphics
         {
             // Passes 5 when on and 0 when off as the whole flags value. These are the only two
             // values this method sends.
-            int number = (on) ? ((int)(5)) : ((int)(0));
-            hkgDisplayWorld_setOptimizationFlags(m_displayWorld, (uint) number);
+            hkgDisplayWorld_setOptimizationFlags(m_displayWorld, on ? 5u : 0u);
         }
 
         /*
@@ -252,8 +250,8 @@ namespace Havok.Graphics
         public unsafe bool getAlphaDepthSortEnabled()
         {
             // Any nonzero native value maps to true and zero to false; for example, 5 becomes
-            // true. The byte step only normalizes the value before the comparison.
-            return (byte) ((hkgDisplayWorld_getAlphaDepthSortEnabled(m_displayWorld) == 0U) ? 0 : 1) != 0;
+            // true.
+            return hkgDisplayWorld_getAlphaDepthSortEnabled(m_displayWorld) != 0U;
         }
 
         /*
@@ -438,8 +436,7 @@ namespace Havok.Graphics
         /// </summary>
         public unsafe IntPtr getInternalPtr()
         {
-            IntPtr ret = new IntPtr(m_displayWorld);
-            return ret;
+            return new IntPtr(m_displayWorld);
         }
 
         protected unsafe virtual void Dispose([MarshalAs(UnmanagedType.I1)] bool disposing)

@@ -156,7 +156,7 @@ namespace Havok.Graphics
 		{
 			if (m_prim != null)
 			{
-				hkgFaceSetPrimitive_setData(m_prim, 0, (long)len, true);
+				hkgFaceSetPrimitive_setData(m_prim, 0, len, true);
 			}
 		}
 

@@ -49,20 +49,12 @@ namespace Havok.Graphics
         /// </summary>
         public unsafe hkgTextureCLR getTexture(int i)
         {
-            hkgTextureCLR hckgtextureclr = null;
-            unsafe
+            hkgTextureCLR texture = null;
+            if (m_font != null)
             {
-                if (m_font != null)
-                {
-                    hkgTexture* texture = Module1.hkgFont_getTexture(m_font, i);
-                    hckgtextureclr = new hkgTextureCLR(texture);
-                }
-                else 
-                {
-                    hckgtextureclr = null;
-                }
+                texture = new hkgTextureCLR(Module1.hkgFont_getTexture(m_font, i));
             }
-            return hckgtextureclr;
+            return texture;
 
         }
 

@@ -91,8 +91,7 @@ namespace Havok.Graphics
                 // The native pointer is wrapped in an IntPtr as a plain value and never
                 // dereferenced here. IntPtr.Zero stands both for a zero ID and for no native
                 // object.
-                System.IntPtr myuint = new System.IntPtr(hkgInstancedDisplayObject_getUserShapeIdNative((hkgInstancedDisplayObject*)m_displayObject));
-                ret = myuint;
+                ret = new System.IntPtr(hkgInstancedDisplayObject_getUserShapeIdNative((hkgInstancedDisplayObject*)m_displayObject));
             }
             return ret;
         }
@@ -137,8 +136,7 @@ namespace Havok.Graphics
             {
                 // Returns IntPtr.Zero when there is no native object, the same value as an index
                 // with no data set.
-                System.IntPtr myuint = new System.IntPtr(hkgInstancedDisplayObject_getUserDataFromIndexNative((hkgInstancedDisplayObject*)m_displayObject, index));
-                ret = myuint;
+                ret = new System.IntPtr(hkgInstancedDisplayObject_getUserDataFromIndexNative((hkgInstancedDisplayObject*)m_displayObject, index));
             }
             return ret;
         }

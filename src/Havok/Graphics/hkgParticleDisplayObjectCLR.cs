@@ -131,10 +131,9 @@ namespace Havok.Graphics
         /// <param name="size">point size</param>
         public unsafe void setParticlePointSize(float size)
         {
-            // The (Single) cast changes nothing, since float and Single are the same type. No
-            // range check is made on size.
+            // No range check is made on size.
             if (m_displayObject != null)
-                hkgParticleDisplayObject_setParticlePointSizeNative((hkgParticleDisplayObject*)m_displayObject, (Single)size);
+                hkgParticleDisplayObject_setParticlePointSizeNative((hkgParticleDisplayObject*)m_displayObject, size);
         }
 
         /// <summary>
@@ -146,7 +145,7 @@ namespace Havok.Graphics
 			// Forwarded unchanged. Nothing here ties the age to the life time set by
 			// setParticleLifeTime.
 			if (m_displayObject != null)
-				hkgParticleDisplayObject_setParticleTimeNative((hkgParticleDisplayObject*)m_displayObject, (Single)t);
+				hkgParticleDisplayObject_setParticleTimeNative((hkgParticleDisplayObject*)m_displayObject, t);
         }
 
         /// <summary>
@@ -157,7 +156,7 @@ namespace Havok.Graphics
         {
 			// The life time in seconds is forwarded with no check for zero or negative values.
 			if (m_displayObject != null)
-				hkgParticleDisplayObject_setParticleLifeTimeNative((hkgParticleDisplayObject*)m_displayObject, (Single)t);
+				hkgParticleDisplayObject_setParticleLifeTimeNative((hkgParticleDisplayObject*)m_displayObject, t);
         }
 
         /// <summary>
@@ -171,8 +170,7 @@ namespace Havok.Graphics
             {
                 // The native pointer-sized ID is wrapped as a value. IntPtr.Zero is also what an
                 // unwrapped object returns.
-                System.IntPtr myuint = new System.IntPtr(hkgParticleDisplayObject_getUserIdNative((hkgParticleDisplayObject*)m_displayObject));
-                ret = myuint;
+                ret = new System.IntPtr(hkgParticleDisplayObject_getUserIdNative((hkgParticleDisplayObject*)m_displayObject));
             }
             return ret;
         }

@@ -32,7 +32,7 @@ namespace Havok.Graphics
             if (disposing)
             {
                 unsafe {
-                    hkgShaderCollection* temp1 = m_collection; if (temp1 != null) hkgNative.hkReferencedObject_removeReference((hkReferencedObject*)temp1);
+                    hkgShaderCollection* collection = m_collection; if (collection != null) hkgNative.hkReferencedObject_removeReference((hkReferencedObject*)collection);
                     m_collection = null;
                 }
                 hkgSystemCLR.removeSystemReference(this);
@@ -49,51 +49,51 @@ namespace Havok.Graphics
         {
             // The vertex shader is passed before the pixel shader, with 0 as the final native
             // argument.
-            hkgShaderCollection* temp1 = m_collection; 
-            if (temp1 != null) 
-                hkgNative.hkgShaderCollection_addShaderGrouping(temp1, vshader.m_shader, pshader.m_shader, 0L);
+            hkgShaderCollection* collection = m_collection; 
+            if (collection != null) 
+                hkgNative.hkgShaderCollection_addShaderGrouping(collection, vshader.m_shader, pshader.m_shader, 0L);
         }
 
         public unsafe void removeShader(hkgShaderCLR shader)
         {
-            hkgShaderCollection* temp1 = m_collection; 
-            if (temp1 != null) 
-                hkgNative.hkgShaderCollection_removeShader(temp1, shader.m_shader);
+            hkgShaderCollection* collection = m_collection; 
+            if (collection != null) 
+                hkgNative.hkgShaderCollection_removeShader(collection, shader.m_shader);
         }
 
         public unsafe void removeShaderSet(int i)
         {
             // i is forwarded unchanged, with no range check on this side.
-            hkgShaderCollection* temp1 = m_collection; 
-            if (temp1 != null) 
-                hkgNative.hkgShaderCollection_removeShaderSet(temp1, i);
+            hkgShaderCollection* collection = m_collection; 
+            if (collection != null) 
+                hkgNative.hkgShaderCollection_removeShaderSet(collection, i);
         }
 
         public unsafe hkgShaderCLR findPixelShaderByStyle(hkgShaderCLR.RenderStyle exactMatch)
         {
-            // The style is cast through int to uint for the native call, and every successful
+            // The style is cast to uint for the native call, and every successful
             // lookup builds a new hkgShaderCLR, so repeated finds give distinct wrappers.
-            hkgShaderCLR temp1 = null;
-            hkgShaderCollection* temp2 = m_collection; 
-            if (temp2 != null) 
-                temp1 = new hkgShaderCLR(hkgNative.hkgShaderCollection_findPixelShaderByStyle(temp2, (uint)((int)exactMatch)));
-            return temp1;
+            hkgShaderCLR shader = null;
+            hkgShaderCollection* collection = m_collection; 
+            if (collection != null) 
+                shader = new hkgShaderCLR(hkgNative.hkgShaderCollection_findPixelShaderByStyle(collection, (uint)exactMatch));
+            return shader;
         }
 
         public unsafe hkgShaderCLR findVertexShaderByStyle(hkgShaderCLR.RenderStyle exactMatch)
         {
-            hkgShaderCLR temp1 = null;
-            hkgShaderCollection* temp2 = m_collection; 
-            if (temp2 != null) 
-                temp1 = new hkgShaderCLR(hkgNative.hkgShaderCollection_findVertexShaderByStyle(temp2, (uint)((int)exactMatch)));
-            return temp1;
+            hkgShaderCLR shader = null;
+            hkgShaderCollection* collection = m_collection; 
+            if (collection != null) 
+                shader = new hkgShaderCLR(hkgNative.hkgShaderCollection_findVertexShaderByStyle(collection, (uint)exactMatch));
+            return shader;
         }
 
         public unsafe int getNumShaderSets()
         {
-            hkgShaderCollection* temp1 = m_collection; 
-            if (temp1 != null) 
-                return hkgNative.hkgShaderCollection_getNumShaderSets(temp1);
+            hkgShaderCollection* collection = m_collection; 
+            if (collection != null) 
+                return hkgNative.hkgShaderCollection_getNumShaderSets(collection);
             // A null collection reports zero sets, the same as an empty one.
             return 0;
         }

@@ -326,8 +326,7 @@ namespace Havok.Graphics
 			IntPtr result = new IntPtr(0);
 			if (m_texture != null)
 			{
-				IntPtr copy = new IntPtr(hkgTexture_getUserData(m_texture));
-				result = copy;
+				result = new IntPtr(hkgTexture_getUserData(m_texture));
 			}
 			return result;
 		}

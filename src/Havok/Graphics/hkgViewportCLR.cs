@@ -178,7 +178,7 @@ namespace Havok.Graphics {
 
 
 		/// <summary>
-		/// The native code is cast through int into the enum without a range check, so a value such
+		/// The native code is cast into the enum without a range check, so a value such
 		/// as 3 comes back as an unnamed CameraNavigationMode.
 		/// </summary>
 		public unsafe hkgViewportCLR.CameraNavigationMode getNavigationMode()
@@ -186,21 +186,21 @@ namespace Havok.Graphics {
 			hkgViewport* viewport = m_viewport;
 			if (viewport != null)
 			{
-				return (hkgViewportCLR.CameraNavigationMode)(int)Module1.anz(viewport);
+				return (hkgViewportCLR.CameraNavigationMode)Module1.anz(viewport);
 			}
 			return hkgViewportCLR.CameraNavigationMode.DISABLED;
 		}
 
 
 		/// <summary>
-		/// The enum goes through int to uint, so FLY is passed as 2 and DISABLED as 0.
+		/// The enum is cast to uint, so FLY is passed as 2 and DISABLED as 0.
 		/// </summary>
 		public unsafe void setNavigationMode(hkgViewportCLR.CameraNavigationMode m)
 		{
 			hkgViewport* viewport = m_viewport;
 			if (viewport != null)
 			{
-				Module1.aoa(viewport, (uint)(int)(m));
+				Module1.aoa(viewport, (uint)(m));
 			}
 		}
 
@@ -277,8 +277,7 @@ namespace Havok.Graphics {
 
 		/// <summary>
 		/// Desired state, cull face mode and blend mode all travel as 16-bit values. Getters cast
-		/// the native result straight into the enum, and setters cast the enum through int to
-		/// UInt16.
+		/// the native result straight into the enum, and setters cast the enum to UInt16.
 		/// </summary>
 		public unsafe hkgDisplayContextCLR.EnabledState getDesiredState()
 		{
@@ -296,7 +295,7 @@ namespace Havok.Graphics {
 			hkgViewport* viewport = m_viewport;
 			if (viewport != null)
 			{
-				Module1.ans(viewport, (UInt16)(int)(s));
+				Module1.ans(viewport, (UInt16)(s));
 			}
 		}
 
@@ -317,7 +316,7 @@ namespace Havok.Graphics {
 			hkgViewport* viewport = m_viewport;
 			if (viewport != null)
 			{
-				Module1.anu(viewport, (UInt16)(int)(m));
+				Module1.anu(viewport, (UInt16)(m));
 			}
 		}
 
@@ -338,7 +337,7 @@ namespace Havok.Graphics {
 			hkgViewport* viewport = m_viewport;
 			if (viewport != null)
 			{
-				Module1.anw(viewport, (UInt16)(int)(m));
+				Module1.anw(viewport, (UInt16)(m));
 			}
 		}
 
@@ -351,7 +350,7 @@ namespace Havok.Graphics {
 			hkgViewport* viewport = m_viewport;
 			if (viewport != null)
 			{
-				Module1.aok(viewport, (UInt16)(int)(s));
+				Module1.aok(viewport, (UInt16)(s));
 			}
 		}
 
@@ -383,7 +382,7 @@ namespace Havok.Graphics {
 			hkgViewport* viewport = m_viewport;
 			if (viewport != null)
 			{
-				Module1.aow(viewport, (uint)(int)(convention));
+				Module1.aow(viewport, (uint)(convention));
 			}
 		}
 
@@ -393,7 +392,7 @@ namespace Havok.Graphics {
 			hkgViewport* viewport = m_viewport;
 			if (viewport != null)
 			{
-				return (hkgViewportCLR.MouseConvention)(int)Module1.aox(viewport);
+				return (hkgViewportCLR.MouseConvention)Module1.aox(viewport);
 			}
 			return hkgViewportCLR.MouseConvention.DEFAULT;
 		}
@@ -423,7 +422,7 @@ namespace Havok.Graphics {
 
 
 		/// <summary>
-		/// Button is cast through int to uint, so its numeric values must match the codes
+		/// Button is cast to uint, so its numeric values must match the codes
 		/// Module1.apc expects.
 		/// </summary>
 		public unsafe void processMouseButton(hkgMouseCLR.Button b, [MarshalAs(UnmanagedType.U1)] bool state, int x, int y, [MarshalAs(UnmanagedType.U1)] bool isVirtualMouse)
@@ -431,7 +430,7 @@ namespace Havok.Graphics {
 			hkgViewport* viewport = m_viewport;
 			if (viewport != null)
 			{
-				Module1.apc(viewport, (uint)(int)(b), state, x, y, isVirtualMouse);
+				Module1.apc(viewport, (uint)(b), state, x, y, isVirtualMouse);
 			}
 		}
 
@@ -451,7 +450,7 @@ namespace Havok.Graphics {
 			hkgViewport* viewport = m_viewport;
 			if (viewport != null)
 			{
-				Module1.apa(viewport, pad, (uint)(int)(b), state);
+				Module1.apa(viewport, pad, (uint)(b), state);
 			}
 		}
 
@@ -520,7 +519,7 @@ namespace Havok.Graphics {
 			hkgViewport* viewport = m_viewport;
 			if (viewport != null)
 			{
-				return (hkgViewportCLR.ViewportSide)(int)Module1.aoo(viewport, wx, wy, width);
+				return (hkgViewportCLR.ViewportSide)Module1.aoo(viewport, wx, wy, width);
 			}
 			return hkgViewportCLR.ViewportSide.NONE;
 		}
@@ -650,8 +649,7 @@ namespace Havok.Graphics {
 		/// </summary>
 		public unsafe IntPtr getInternalPtr()
 		{
-			IntPtr ptr = new IntPtr((void*)m_viewport);
-			return ptr;
+			return new IntPtr((void*)m_viewport);
 		}
 
 		/// <summary>

@@ -42,10 +42,8 @@ namespace Havok.Graphics
 
             unsafe
             {
-                hkgWindow* ptr = other.m_window;
-
-                m_window = ptr;
-                Module1.hkReferencedObject_addReference((hkReferencedObject*)ptr);
+                m_window = other.m_window;
+                Module1.hkReferencedObject_addReference((hkReferencedObject*)m_window);
             }
 
             m_currentCtrl = null;
@@ -141,17 +139,17 @@ namespace Havok.Graphics
                 switch (e.Button)
                 {
                     case MouseButtons.Left:
-                        button = 4u;
+                        button = (uint)hkgMouseCLR.Button.LEFT;
                         break;
 
                     case MouseButtons.Right:
-                        button = 1u;
+                        button = (uint)hkgMouseCLR.Button.RIGHT;
                         break;
 
                     case MouseButtons.Middle:
                     case MouseButtons.XButton1:
                     case MouseButtons.XButton2:
-                        button = 2u;
+                        button = (uint)hkgMouseCLR.Button.MIDDLE;
                         break;
                 }
 
@@ -179,17 +177,17 @@ namespace Havok.Graphics
                 switch (e.Button)
                 {
                     case MouseButtons.Left:
-                        button = 4u;
+                        button = (uint)hkgMouseCLR.Button.LEFT;
                         break;
 
                     case MouseButtons.Right:
-                        button = 1u;
+                        button = (uint)hkgMouseCLR.Button.RIGHT;
                         break;
 
                     case MouseButtons.Middle:
                     case MouseButtons.XButton1:
                     case MouseButtons.XButton2:
-                        button = 2u;
+                        button = (uint)hkgMouseCLR.Button.MIDDLE;
                         break;
                 }
 
@@ -267,8 +265,8 @@ namespace Havok.Graphics
         }
 
         /// <summary>
-        /// The managed button value is cast straight to native bits, and eventMouseDown tests the
-        /// same enum against 4, 1 and 2, so the two must stay in step.
+        /// The managed button value is cast straight to native bits, the same bits eventMouseDown
+        /// maps Windows Forms buttons to.
         /// </summary>
         public unsafe void processMouseButton(hkgMouseCLR.Button button, bool state, int x, int y, bool isVirtual)
         {
@@ -350,19 +348,10 @@ namespace Havok.Graphics
 
         public unsafe int addViewport(hkgViewportCLR v)
         {
-            bool flag;
-            unsafe
-            {
-                flag = (v != null) && (v.m_viewport != null);
-            }
-
             // Trace.Assert reports a null wrapper or a null native viewport to the trace
             // listeners; it does not return early.
-            System.Diagnostics.Trace.Assert(flag);
-            unsafe
-            {
-                return Module1.hkgWindow_addViewport(m_window, v.m_viewport);
-            }
+            System.Diagnostics.Trace.Assert((v != null) && (v.m_viewport != null));
+            return Module1.hkgWindow_addViewport(m_window, v.m_viewport);
         }
 
         public unsafe int getNumViewports()
@@ -376,19 +365,12 @@ namespace Havok.Graphics
         /// </summary>
         public unsafe hkgViewportCLR getViewport(int i)
         {
-            unsafe
-            {
-                hkgViewport* viewport = Module1.hkgWindow_getViewport(m_window, i);
-                return new hkgViewportCLR(viewport);
-            }
+            return new hkgViewportCLR(Module1.hkgWindow_getViewport(m_window, i));
         }
 
         public unsafe int getViewportID(hkgViewportCLR v)
         {
-            unsafe
-            {
-                return Module1.hkgWindow_getViewportID(m_window, v.m_viewport);
-            }
+            return Module1.hkgWindow_getViewportID(m_window, v.m_viewport);
         }
 
         /// <summary>
@@ -397,15 +379,12 @@ namespace Havok.Graphics
         /// </summary>
         public unsafe hkgViewportCLR getCurrentViewport()
         {
-            hkgViewportCLR viewportCLR2 = new hkgViewportCLR((hkgViewport*)null);
-            hkgViewport* viewport2 = Module1.hkgWindow_getCurrentViewport(m_window);
-            unsafe
-            {
-                viewportCLR2.m_viewport = viewport2;
-                Module1.hkReferencedObject_addReference((hkReferencedObject*)viewport2);
-            }
+            hkgViewportCLR viewportCLR = new hkgViewportCLR((hkgViewport*)null);
+            hkgViewport* viewport = Module1.hkgWindow_getCurrentViewport(m_window);
+            viewportCLR.m_viewport = viewport;
+            Module1.hkReferencedObject_addReference((hkReferencedObject*)viewport);
 
-            return viewportCLR2;
+            return viewportCLR;
         }
 
         public unsafe int getCurrentViewportIndex()
@@ -420,28 +399,19 @@ namespace Havok.Graphics
 
         public unsafe hkgViewportCLR removeViewport(int i)
         {
-            unsafe
-            {
-                hkgViewportCLR viewportCLR = new hkgViewportCLR(Module1.hkgWindow_removeViewport(m_window, i));
-                Module1.hkReferencedObject_removeReference((hkReferencedObject*)viewportCLR.m_viewport);
-                return viewportCLR;
-            }
+            hkgViewportCLR viewportCLR = new hkgViewportCLR(Module1.hkgWindow_removeViewport(m_window, i));
+            Module1.hkReferencedObject_removeReference((hkReferencedObject*)viewportCLR.m_viewport);
+            return viewportCLR;
         }
 
         public unsafe hkgDisplayContextCLR getContext()
         {
-            unsafe
-            {
-                return new hkgDisplayContextCLR(Module1.hkgWindow_getContext(m_window));
-            }
+            return new hkgDisplayContextCLR(Module1.hkgWindow_getContext(m_window));
         }
 
         public unsafe hkgViewportCLR getWindowOrthoView()
         {
-            unsafe
-            {
-                return new hkgViewportCLR(Module1.hkgWindow_getWindowOrthoView(m_window));
-            }
+            return new hkgViewportCLR(Module1.hkgWindow_getWindowOrthoView(m_window));
         }
 
         /// <summary>
@@ -450,24 +420,16 @@ namespace Havok.Graphics
         /// </summary>
         public unsafe hkgMouseCLR getMouse()
         {
-            hkgMouseCLR hckgmouseclr2 = new hkgMouseCLR();
-            hkgMouse* mouse2 = Module1.hkgWindow_getMouse(m_window);
-            unsafe
-            {
-                hckgmouseclr2.m_mouse = mouse2;
-                return hckgmouseclr2;
-            }
+            hkgMouseCLR mouse = new hkgMouseCLR();
+            mouse.m_mouse = Module1.hkgWindow_getMouse(m_window);
+            return mouse;
         }
 
         public unsafe hkgKeyboardCLR getKeyboard()
         {
-            hkgKeyboardCLR hckgkeyboardclr2 = new hkgKeyboardCLR();
-            hkgKeyboard* keyboard2 = Module1.hkgWindow_getKeyboard(m_window);
-            unsafe
-            {
-                hckgkeyboardclr2.m_keyboard = keyboard2;
-                return hckgkeyboardclr2;
-            }
+            hkgKeyboardCLR keyboard = new hkgKeyboardCLR();
+            keyboard.m_keyboard = Module1.hkgWindow_getKeyboard(m_window);
+            return keyboard;
         }
 
         /// <summary>
@@ -475,13 +437,9 @@ namespace Havok.Graphics
         /// </summary>
         public unsafe hkgPadCLR getGamePad(int i)
         {
-            hkgPadCLR hckgpadclr2 = new hkgPadCLR();
-            Gamepad* pad2 = Module1.hkgWindow_getGamePad(m_window, i);
-            unsafe
-            {
-                hckgpadclr2.m_pad = pad2;
-                return hckgpadclr2;
-            }
+            hkgPadCLR pad = new hkgPadCLR();
+            pad.m_pad = Module1.hkgWindow_getGamePad(m_window, i);
+            return pad;
         }
 
         public unsafe void setWantViewportBorders(bool on)
@@ -548,10 +506,7 @@ namespace Havok.Graphics
         /// </summary>
         public unsafe int getVideoMemSizeInMB()
         {
-            unsafe
-            {
-                return *(int*)Module1.hkgDisplayContext_getVideoMemSize(Module1.hkgWindow_getContext(m_window));
-            }
+            return *(int*)Module1.hkgDisplayContext_getVideoMemSize(Module1.hkgWindow_getContext(m_window));
         }
 
         /// <summary>
@@ -579,10 +534,7 @@ namespace Havok.Graphics
         /// </summary>
         public unsafe void setFocus()
         {
-            unsafe
-            {
-                Module1.SetFocus((HWND__*)Module1.hkgWindow_getPlatformHandle(m_window));
-            }
+            Module1.SetFocus((HWND__*)Module1.hkgWindow_getPlatformHandle(m_window));
         }
 
         // flags to create a window with

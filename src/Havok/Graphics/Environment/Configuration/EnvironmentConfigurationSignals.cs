@@ -10,18 +10,16 @@ namespace Havok.Graphics.Environment.Configuration
 	using global::System.Text;
 	using global::System.Threading.Tasks;
 
-	using global::Havok.Graphics.Environment.Configuration;
-
 	[global::System.Runtime.InteropServices.StructLayoutAttribute(global::System.Runtime.InteropServices.LayoutKind.Sequential, Size=8)]
 	[global::System.Runtime.CompilerServices.NativeCppClassAttribute]
-	[global::Microsoft.VisualC.MiscellaneousBits(((short)(65)))]
+	[global::Microsoft.VisualC.MiscellaneousBits(65)]
 	internal struct hkSignal
 	{
 			private long nativeData;    
 	}
 
 	[global::System.Runtime.InteropServices.StructLayoutAttribute(global::System.Runtime.InteropServices.LayoutKind.Sequential, Size=8)]
-	[global::Microsoft.VisualC.MiscellaneousBits(((short)(65)))]
+	[global::Microsoft.VisualC.MiscellaneousBits(65)]
 	[global::System.Runtime.CompilerServices.NativeCppClassAttribute]
 	internal struct hkSignal0
 	{
@@ -31,7 +29,7 @@ namespace Havok.Graphics.Environment.Configuration
 		/// </summary>
 		[global::System.Runtime.InteropServices.StructLayoutAttribute(global::System.Runtime.InteropServices.LayoutKind.Sequential, Size=24)]
 		[global::System.Runtime.CompilerServices.NativeCppClassAttribute]
-		[global::Microsoft.VisualC.MiscellaneousBits(((short)(65)))]
+		[global::Microsoft.VisualC.MiscellaneousBits(65)]
 		[global::System.CLSCompliant(false)]
 		public struct Slot
 		{
@@ -44,7 +42,7 @@ namespace Havok.Graphics.Environment.Configuration
 	/// changing Size shifts offsets in any struct embedding hkSlot.
 	/// </summary>
 	[global::System.Runtime.InteropServices.StructLayoutAttribute(global::System.Runtime.InteropServices.LayoutKind.Sequential, Size=24)]
-	[global::Microsoft.VisualC.MiscellaneousBits(((short)(65)))]
+	[global::Microsoft.VisualC.MiscellaneousBits(65)]
 	[global::System.Runtime.CompilerServices.NativeCppClassAttribute]
 	internal struct hkSlot
 	{
